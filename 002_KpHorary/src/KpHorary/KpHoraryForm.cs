@@ -1,0 +1,581 @@
+namespace KpHorary
+{
+    using System;
+    using System.Collections;
+    using System.Runtime.InteropServices;
+    using System.Drawing;
+    using System.Drawing.Printing;
+    using System.Windows.Forms;
+    using System.Xml;
+    using AstroGui;
+    using EphCalc;
+    using ZenrolorAnalysis;
+    using KpHoraryAnalysis;
+    using VedicBpBaseSettings;
+    using VedicBpUtil;
+    
+    public partial class KpHoraryForm : System.Windows.Forms.Form
+    {
+        private void kpOptionsChartStyle_SelectedIndexChanged(object sender, System.EventArgs e)
+        {
+            // The combo index is zero-based while chartStyle is one-based, so index 0 gives style
+            // 1, which the Paint handlers draw with the SI chart and every other value with the NI
+            // chart.
+            chartStyle = (1 + bpOptionsChartStyle.SelectedIndex);
+            // Refresh forces an immediate repaint so the new style shows without waiting for
+            // another invalidation.
+            bpResultsChart.Refresh();
+        }
+
+        private void bpResultsChart_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
+        {
+            Graphics g = null;
+            g = e.Graphics;
+            Rectangle pos = bpResultsChart.ClientRectangle;
+            // Only style 1 picks the SI chart; any other value, including an unset zero, falls
+            // back to the NI chart.
+            if ((chartStyle == 1))
+            {
+                pChartSI.Draw(g, pos);
+            }
+            else
+            {
+                pChartNI.Draw(g, pos);
+            }
+        }
+
+        private void bpResultsPrint_Click(object sender, System.EventArgs e)
+        {
+            PrintHoraryMain pPrt = null;
+            bpResultsInfo.Text = "Printing..";
+            bpResultsInfo.Refresh();
+            pPrt = new PrintHoraryMain();
+            eventId = bpEventName.SelectedIndex;
+            // Same one-based mapping as chartStyle, read fresh here so the printout follows the
+            // combo even before its change event fires.
+            int chStyle = (1 + bpOptionsChartStyle.SelectedIndex);
+            pPrt.PrintChart(pChart, eventId, pZenrolorAnalysis, chStyle);
+            // Each bitmap is written under Reports with the customer name prefixed, so two
+            // customers with the same name overwrite each other's images.
+            SaveChartViewAsBitmap(bpResultsChart, "ZENROLOR", "HoraryChart_si");
+            SaveChartViewAsBitmap(bpTransitChart, "Transit", "TransitChart_si");
+            SaveGridViewAsBitmap(bpResultsTabAnalysisAnalysis, "ZENROLOR", "ResultsAnalysis");
+            SaveGridViewAsBitmap(bpResultsSgnfView, "ZENROLOR", "ResultsSgnf");
+            bpResultsInfo.Text = "Ready.";
+        }
+
+        private void bpNotesPopupMenu_Opening(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            IDataObject clipData = null;
+            clipData = Clipboard.GetDataObject();
+            // Paste is offered only when plain text is on the clipboard.
+            NotesMenuPaste.Enabled = clipData.GetDataPresent(DataFormats.Text);
+            // Cut and Copy stay disabled when nothing is selected, since both act on the
+            // selection.
+            if ((bpRtfNotes.SelectionLength == 0))
+            {
+                NotesMenuCut.Enabled = false;
+                NotesMenuCopy.Enabled = false;
+            }
+            else
+            {
+                NotesMenuCut.Enabled = true;
+                NotesMenuCopy.Enabled = true;
+            }
+
+            NotesMenuPasteDTPE.Enabled = true;
+        }
+
+        private void NotesMenuCopy_Click(object sender, System.EventArgs e)
+        {
+            bpRtfNotes.Copy();
+        }
+
+        private void NotesMenuCut_Click(object sender, System.EventArgs e)
+        {
+            bpRtfNotes.Cut();
+        }
+
+        private void NotesMenuPaste_Click(object sender, System.EventArgs e)
+        {
+            bpRtfNotes.Paste();
+        }
+
+        private void NotesMenuColor_Click(object sender, System.EventArgs e)
+        {
+            return;
+        }
+
+        private void bpNewCustData_Click(object sender, System.EventArgs e)
+        {
+            bpCustName.Text = "CustomerName";
+            return;
+        }
+
+        private void bpSaveCustData_Click(object sender, System.EventArgs e)
+        {
+            XmlTextWriter w;
+            string ms;
+            string yFile = null;
+            w = null;
+            ms = null;
+            string relStr = null;
+            
+            // The customer name becomes the default file name; the extension must stay three
+            // letters for the rtf rename further down.
+            bpSaveFileDlg.FileName = (bpCustName.Text + ".zenrolor");
+            bpSaveFileDlg.InitialDirectory = (Application.StartupPath + "\\Data");
+            bpSaveFileDlg.ShowDialog();
+            yFile = bpSaveFileDlg.FileName;
+            // The writer is opened on whatever FileName holds after the dialog, whether or not the
+            // user cancelled it.
+            w = new XmlTextWriter(yFile, null);
+            w.Formatting = Formatting.Indented;
+            w.WriteStartDocument();
+            w.WriteStartElement("KPHoraryData");
+            //
+            // write the cust name
+            //
+            w.WriteAttributeString("Name", bpCustName.Text);
+            //
+            // write date fields
+            //
+            int s;
+            DateTime temp2;
+            int s2;
+            DateTime temp3;
+            int s3;
+            DateTime temp4;
+            int s4;
+            int s5;
+            DateTime temp5;
+            int s6;
+            DateTime temp6;
+            int s7;
+            DateTime temp7;
+            int s8;
+            DateTime temp8;
+            int s9;
+            DateTime temp9;
+            int s10;
+            DateTime temp10 = bpDate.Value;
+            s10 = temp10.Day;
+            temp9 = bpDate.Value;
+            s9 = temp9.Month;
+            temp8 = bpDate.Value;
+            s8 = temp8.Year;
+            // Date is stored as year, month, day with colon separators, e.g. 2009:03:07; the
+            // format strings carry the colons.
+            ms = (s8.ToString("0000:") + s9.ToString("00:") + s10.ToString("00"));
+            w.WriteAttributeString("Date", ms);
+            //
+            // Write some Time data
+            //
+            temp4 = bpTime.Value;
+            s4 = temp4.Second;
+            temp3 = bpTime.Value;
+            s3 = temp3.Minute;
+            temp2 = bpTime.Value;
+            s2 = temp2.Hour;
+            // Time is stored as hours, minutes, seconds, e.g. 14:05:09.
+            ms = (s2.ToString("00:") + s3.ToString("00:") + s4.ToString("00"));
+            w.WriteAttributeString("Time", ms);
+            w.WriteAttributeString("PlaceName", bpPlaceName.Text);
+            //
+            // Write some place information
+            //
+            w.WriteAttributeString("Latitude", bpLatitude.Text);
+            s5 = bpLatDir.SelectedIndex;
+            // Directions are saved as the two-digit combo index, not the text, so reordering the
+            // combo items changes what old files mean.
+            w.WriteAttributeString("LatitudeDir", s5.ToString("00"));
+            w.WriteAttributeString("Longitude", bpLongitude.Text);
+            s6 = bpLongDir.SelectedIndex;
+            w.WriteAttributeString("LongitudeDir", s6.ToString("00"));
+            temp7 = bpTimeZone.Value;
+            s7 = temp7.Second;
+            temp6 = bpTimeZone.Value;
+            s6 = temp6.Minute;
+            temp5 = bpTimeZone.Value;
+            s5 = temp5.Hour;
+            // The time zone picker holds an offset as a time of day; only its hour, minute and
+            // second are kept, e.g. 05:30:00.
+            ms = (s5.ToString("00:") + s6.ToString("00:") + s7.ToString("00"));
+            w.WriteAttributeString("TimeZone", ms);
+            s4 = bpTzUT.SelectedIndex;
+            w.WriteAttributeString("TimeZoneDir", s4.ToString("00"));
+            //
+            // write the event details
+            //
+            w.WriteAttributeString("EventName", bpEventName.SelectedItem.ToString());
+            w.WriteAttributeString("Question", bpZenrolorQuestion.Text);
+            decimal t;
+            t = bpZenrolorNumber.Value;
+            w.WriteAttributeString("zenrolorNumber", t.ToString());
+            s3 = bpZenrolorMax.SelectedIndex;
+            // zenrolorMax is the selected index, 0 or 1, which chooses the 249 or 2193 range on load.
+            w.WriteAttributeString("zenrolorMax", s3.ToString());
+            //
+            // write the Relation details
+            //
+            w.WriteAttributeString("Relation", bpRelation.Text);
+            s = bpRotate.SelectedIndex;
+            relStr = pBaseSettings.GetRelationRotateString(s);
+            w.WriteAttributeString("Rotate", relStr);
+            w.WriteEndElement();
+            w.Flush();
+            w.Close();
+            //
+            // write the Rtf file now , the extension of which 
+            // replaces the 'zenrolor' in the FileName with 'rtf'
+            yFile = (yFile.Substring(0, (yFile.Length - 3)) + "rtf");
+            bpRtfNotes.SaveFile(yFile);
+        }
+
+        private void cCountry_SelectedIndexChanged(object sender, System.EventArgs e)
+        {
+            pGetPlace.CountryChanged();
+        }
+
+        private void cState_SelectedIndexChanged(object sender, System.EventArgs e)
+        {
+            pGetPlace.StateChanged();
+        }
+
+        private void cPlace_TextChanged(object sender, System.EventArgs e)
+        {
+            pGetPlace.PlaceTextChanged();
+        }
+
+        private void cCountryDB_SelectedIndexChanged(object sender, System.EventArgs e)
+        {
+            pPlaceDB.CountryChanged();
+        }
+
+        private void cAddPlace_Click(object sender, System.EventArgs e)
+        {
+            pPlaceDB.AddPlace();
+        }
+
+        private void cModifyPlace_Click(object sender, System.EventArgs e)
+        {
+            pPlaceDB.ModifyPlace();
+        }
+
+        private void cStateDB_SelectedIndexChanged(object sender, System.EventArgs e)
+        {
+            pPlaceDB.StateChanged();
+        }
+
+        private void cPlaceDB_TextChanged(object sender, System.EventArgs e)
+        {
+            pPlaceDB.PlaceTextChanged();
+        }
+
+        private void cPlaceListDB_SelectedIndexChanged(object sender, System.EventArgs e)
+        {
+            pPlaceDB.PlaceListItemChanged();
+        }
+
+        private void cTimeZoneList_SelectedIndexChanged(object sender, System.EventArgs e)
+        {
+            pPlaceDB.TimeZoneListChanged();
+        }
+
+        private void cSetDefaultPlaceDB_Click(object sender, System.EventArgs e)
+        {
+            pPlaceDB.UpdateDefaultPlace();
+        }
+
+        private void cDeletePlaceDB_Click(object sender, System.EventArgs e)
+        {
+            pPlaceDB.DeletePlace();
+        }
+
+        private void cCurDateTime_Click(object sender, System.EventArgs e)
+        {
+            DateTime curTime;
+            // Date and time are read from two separate Now calls; across a midnight boundary they
+            // could fall on different days.
+            DateTime temp11 = DateTime.Now;
+            bpDate.Value = temp11;
+            curTime = DateTime.Now;
+            bpTime.Value = curTime;
+            return;
+        }
+
+        private void bpZenrolorMax_SelectedIndexChanged(object sender, System.EventArgs e)
+        {
+            // Index 0 limits the number to 1 through 249, index 1 to 1 through 2193; any other
+            // index leaves the current limits in place.
+            int n1 = 1;
+            int n2 = 249;
+            int n3 = 2193;
+            if ((bpZenrolorMax.SelectedIndex == 0))
+            {
+                decimal min;
+                min = ((decimal)(n1));
+                bpZenrolorNumber.Minimum = min;
+                decimal max;
+                max = ((decimal)(n2));
+                bpZenrolorNumber.Maximum = max;
+            }
+
+            if ((bpZenrolorMax.SelectedIndex == 1))
+            {
+                decimal min;
+                min = ((decimal)(n1));
+                bpZenrolorNumber.Minimum = min;
+                decimal max;
+                max = ((decimal)(n3));
+                bpZenrolorNumber.Maximum = max;
+            }
+
+        }
+
+        //
+        // Get string from list of planets
+        //
+        private string GetPlanetSgnfListString(ArrayList pList)
+        {
+            string str = null;
+            str = "";
+            int index;
+            byte val;
+            // Starting val0 at ODD_ONE means a leading separator also emits "--", marking an empty
+            // first group.
+            byte val0 = ((byte)(eObject.ODD_ONE));
+            for (index = 0; (index < pList.Count); index = (index + 1))
+            {
+                val = ((byte)(pList[index]));
+                // ODD_ONE acts as a group separator in the list; two in a row yield "--; " for the
+                // empty group between them.
+                if ((val == eObject.ODD_ONE))
+                {
+                    if ((val0 == eObject.ODD_ONE))
+                    {
+                        str = (str + "--");
+                    }
+
+                    str = (str + "; ");
+                }
+                else
+                {
+                    // Values are zero-based and shown one-based, so 0 prints as "1 ".
+                    int ne = 1 + val;
+                    str = (str + (ne.ToString() + " "));
+                }
+
+                val0 = val;
+            }
+
+            return str;
+        }
+
+        private void bpTransitChart_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
+        {
+            Graphics g = null;
+            g = e.Graphics;
+            Rectangle pos = bpTransitChart.ClientRectangle;
+            if ((chartStyle == 1))
+            {
+                pChartSITr.Draw(g, pos);
+            }
+            else
+            {
+                pChartNITr.Draw(g, pos);
+            }
+        }
+
+        private void UpdateTransit()
+        {
+            return;
+        }
+
+        private void bpEventDate_ValueChanged(object sender, System.EventArgs e)
+        {
+            UpdateTransitChart();
+        }
+
+        private void bpEventTime_ValueChanged(object sender, System.EventArgs e)
+        {
+            UpdateTransitChart();
+        }
+
+        private void bpResultsSgnfView_CellPainting(object sender, System.Windows.Forms.DataGridViewCellPaintingEventArgs e)
+        {
+            pCuspSgnf.UpdateCuspSgnf(bpResultsSgnfView, e);
+        }
+
+        private void SetHighLight(int hl)
+        {
+            pCuspSgnf.SetHighLight(bpResultsSgnfView, hl);
+        }
+
+        private void bpSgnfRP_CheckedChanged(object sender, System.EventArgs e)
+        {
+            SetHighLight(1);
+        }
+
+        private void bpSgnfDBAS_CheckedChanged(object sender, System.EventArgs e)
+        {
+            SetHighLight(2);
+        }
+
+        private void bpSgnfSGNF_CheckedChanged(object sender, System.EventArgs e)
+        {
+            SetHighLight(3);
+        }
+
+        private void bpSgnfNone_CheckedChanged(object sender, System.EventArgs e)
+        {
+            SetHighLight(0);
+        }
+
+        private void SaveChartViewAsBitmap(Label dg, string typeName, string viewName)
+        {
+            Bitmap bmImage;
+            string fName;
+            Graphics grx = null;
+            bmImage = null;
+            fName = null;
+            
+            // The status label is filled first because it is drawn into the top strip of every
+            // exported image.
+            bpDefStatus.Text = ((((bpCustName.Text 
+                            + ("    " + typeName)) 
+                        + "      Question:") 
+                    + bpZenrolorQuestion.Text));
+            grx = dg.CreateGraphics();
+            Size temp12 = bpDefStatus.Size;
+            Size temp13 = dg.ClientSize;
+            Size temp14 = dg.ClientSize;
+            // The bitmap is the view's client area plus room above it for the status label, e.g.
+            // 400x400 chart and 20-high label give 400x420.
+            bmImage = new Bitmap(temp14.Width, (temp13.Height + temp12.Height), grx);
+            Size temp15 = dg.ClientSize;
+            // The label strip is clipped to the view width so it never reaches past the bitmap.
+            int wdt = Math.Min(temp15.Width, temp12.Width);
+            Rectangle tCr = new Rectangle(0, 0, wdt, temp12.Height);
+            bpDefStatus.DrawToBitmap(bmImage, tCr);
+            Size temp16 = dg.ClientSize;
+            Size temp17 = dg.ClientSize;
+            Rectangle gCr = new Rectangle(0, temp12.Height, temp17.Width, temp16.Height);
+            dg.DrawToBitmap(bmImage, gCr);
+            //
+            // Save the combined bitmap as a file
+            //
+            fName = (("Reports/" 
+                        + (bpCustName.Text + viewName)) 
+                    + ".bmp");
+            bmImage.Save(fName, System.Drawing.Imaging.ImageFormat.Bmp);
+            return;
+        }
+
+        private void SaveGridViewAsBitmap(DataGridView dg, string typeName, string viewName)
+        {
+            Bitmap bmImage;
+            string fName;
+            Graphics grx = null;
+            bmImage = null;
+            fName = null;
+            
+            bpDefStatus.Text = ((((bpCustName.Text 
+                            + ("    " + typeName)) 
+                        + "      Question:") 
+                    + bpZenrolorQuestion.Text));
+            Size temp18 = bpDefStatus.Size;
+            Size oldSz = dg.Size;
+            //
+            // Setup the BitMap to be occupied by dg full form
+            //
+            // assume all rows are visible
+            //
+            Size gSz = dg.PreferredSize;
+            //
+            // for Width use the larger of the 2
+            //
+            Size temp20 = dg.Size;
+            if ((temp20.Width > gSz.Width))
+            {
+                Size temp21 = dg.Size;
+                gSz.Width = temp21.Width;
+            }
+
+            //
+            // for Height use the larger of the 2
+            //
+            Size temp22 = dg.Size;
+            if ((temp22.Height > gSz.Height))
+            {
+                Size temp23 = dg.Size;
+                gSz.Height = temp23.Height;
+            }
+
+            // The grid is resized temporarily so DrawToBitmap captures every row; the old size is
+            // put back once drawing is done.
+            dg.Size = gSz;
+            grx = dg.CreateGraphics();
+            Size temp24 = dg.ClientSize;
+            Size temp25 = dg.ClientSize;
+            bmImage = new Bitmap(temp25.Width, (temp24.Height + temp18.Height), grx);
+            Size temp26 = dg.ClientSize;
+            int wdt = Math.Min(temp26.Width, temp18.Width);
+            Rectangle tCr = new Rectangle(0, 0, wdt, temp18.Height);
+            bpDefStatus.DrawToBitmap(bmImage, tCr);
+            Size temp27 = dg.ClientSize;
+            Size temp28 = dg.ClientSize;
+            Rectangle gCr = new Rectangle(0, temp18.Height, temp28.Width, temp27.Height);
+            dg.DrawToBitmap(bmImage, gCr);
+            // Restoring here keeps the on-screen layout unchanged, but an exception above would
+            // leave the grid enlarged.
+            dg.Size = oldSz;
+            //
+            // Save the combined bitmap as a file
+            //
+            fName = (("Reports/" 
+                        + (bpCustName.Text + viewName)) 
+                    + ".bmp");
+            bmImage.Save(fName, System.Drawing.Imaging.ImageFormat.Bmp);
+            return;
+        }
+
+        private void bpEventName_SelectedIndexChanged(object sender, System.EventArgs e)
+        {
+            string txtName = null;
+            eventId = bpEventName.SelectedIndex;
+            txtName = pKpHoraryAnalysis.GetEventHelpFileName(eventId);
+            // The help text for the chosen event is loaded from a file named by the analysis
+            // object for that event index.
+            bpHelpView.LoadFile(txtName);
+        }
+
+        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool Value)
+        {
+            // On disposing, ReleaseResources runs first, then the base form, and the dasa tree
+            // last; the nested finally blocks make each step run even if the one before throws.
+            if (Value)
+            {
+                try
+                {
+                    this.ReleaseResources();
+                }
+                finally
+                {
+                    try
+                    {
+                        base.Dispose(true);
+                    }
+                    finally
+                    {
+                        this.pVDasaTree.Dispose();
+                    }
+                }
+            }
+            else
+            {
+                base.Dispose(false);
+            }
+        }
+    }
+}
