@@ -63,6 +63,15 @@ namespace EphTransit
       return r_dmtDate;
     }
     //----------------------------------------------------------------------------
+    public DateTime FindTimeInterval(EphCalcPlanet pChart, VedicBpUtil.eObjectType objType, byte v_bytObjId,
+        DateTime v_dmtStartDate, DateTime v_dmtEndDate, out byte bytFlag, double v_dblNextPos,
+        DateTime r_dmtDate, out bool r_blnRetro)
+    {
+      return pChart.FindTimeInterval(objType, v_bytObjId, v_dmtStartDate, v_dmtEndDate, out bytFlag,
+                                     v_dblNextPos, r_dmtDate, out r_blnRetro);
+    }
+
+    //----------------------------------------------------------------------------
     private int GetNextSubIndex(double[] dblSubLord249, double v_dblPos, out double r_dblNextPos)
     {
       // Only one turn is removed, so positions in [0, 720) land in [0, 360). For example, 365.0

@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+using System.Linq;
+using EphCalc;
 
 namespace ZenrolorAnalysis
 {
@@ -21,6 +23,9 @@ namespace ZenrolorAnalysis
     public ArrayList objSelectList;
     public string    sEventName;
     public string    sEventRemarks;
+    /// <summary>
+    /// One ArrayList of byte houses per rule, in the order of the fixed cusps.
+    /// </summary>
     public ArrayList evntPosCuspList;
     public ArrayList evntNegCuspList;
 
@@ -78,7 +83,7 @@ namespace ZenrolorAnalysis
     {
       sZenrolorAnalysisObj obj = (sZenrolorAnalysisObj)pObj;
       // At most one DBAS entry is kept: a new one replaces the old and is never rejected.
-      if (obj.type == VedicBpUtil.eObjectType.OBJECT_DBAS)
+      if (obj.type == VedicBpUtil.eObjectType.OBJECT_TYPE_DBAS)
       {
         int nDbasIndex = FindDBASIndex(objSelectList);
         if (nDbasIndex >= 0)
@@ -104,7 +109,7 @@ namespace ZenrolorAnalysis
       int nIndex;
       sZenrolorAnalysisObj obj = (sZenrolorAnalysisObj)pObj;
       // Any DBAS entry is removed, whatever its ids.
-      if (obj.type == VedicBpUtil.eObjectType.OBJECT_DBAS)
+      if (obj.type == VedicBpUtil.eObjectType.OBJECT_TYPE_DBAS)
         nIndex = FindDBASIndex(objSelectList);
       else
         nIndex = FindIndex(objSelectList, pObj);
@@ -126,7 +131,7 @@ namespace ZenrolorAnalysis
       for (int i = 0; i < objList.Count; i++)
       {
         sZenrolorAnalysisObj cur = (sZenrolorAnalysisObj)objList[i];
-        if (cur.type == VedicBpUtil.eObjectType.OBJECT_DBAS)
+        if (cur.type == VedicBpUtil.eObjectType.OBJECT_TYPE_DBAS)
           return i;
       }
       return -1;
@@ -172,7 +177,7 @@ namespace ZenrolorAnalysis
       for (int i = 0; i < objFixedList.Count; i++)
       {
         sZenrolorAnalysisObj cur = (sZenrolorAnalysisObj)objFixedList[i];
-        if (cur.type != VedicBpUtil.eObjectType.OBJECT_CUSP)
+        if (cur.type != VedicBpUtil.eObjectType.OBJECT_TYPE_CUSP)
           continue;
         for (int j = 0; j < cur.idList.Count; j++)
         {
@@ -194,7 +199,7 @@ namespace ZenrolorAnalysis
       for (int i = 0; i < objFixedList.Count; i++)
       {
         sZenrolorAnalysisObj cur = (sZenrolorAnalysisObj)objFixedList[i];
-        if (cur.type != VedicBpUtil.eObjectType.OBJECT_CUSP)
+        if (cur.type != VedicBpUtil.eObjectType.OBJECT_TYPE_CUSP)
           continue;
         for (int j = 0; j < cur.idList.Count; j++)
         {
@@ -206,7 +211,7 @@ namespace ZenrolorAnalysis
       for (int i = 0; i < objSelectList.Count; i++)
       {
         sZenrolorAnalysisObj cur = (sZenrolorAnalysisObj)objSelectList[i];
-        if (cur.type != VedicBpUtil.eObjectType.OBJECT_CUSP)
+        if (cur.type != VedicBpUtil.eObjectType.OBJECT_TYPE_CUSP)
           continue;
         for (int j = 0; j < cur.idList.Count; j++)
         {
@@ -233,6 +238,50 @@ namespace ZenrolorAnalysis
         nObjects += cur.idList.Count;
       }
       return nObjects;
+    }
+
+    //----------------------------------------------------------------------------
+    public string[] GetEventAnalysis(EphCalcPlanet pChart)
+    {
+      // The title, then per fixed cusp: cusp, its sub lord, the positive and negative houses that
+      // the sub lord signifies through itself and its star lord, Y or N, the analysis; last the
+      // remarks. bmmList: badhaka of the ascendant's sign (movable 11th, fixed 9th, dual 7th),
+      // marakas 2nd and 7th, and the 12th.
+      int[] bmmList = { new int[] { 10, 8, 6 }[pChart.pCusps[0].rasiId % 3], 1, 6, 11 };
+      string[] bmmNames = { "B", "M", "M", "Moksha" };
+      ArrayList table = new ArrayList();
+      table.Add(sEventName);
+      int rule = 0;
+      foreach (sZenrolorAnalysisObj obj in objFixedList)
+      {
+        if (obj.type != VedicBpUtil.eObjectType.OBJECT_TYPE_CUSP)
+          continue;
+        byte cuspId = (byte)obj.idList[0];
+        byte sl = pChart.pCusps[cuspId].subLordId;
+        int mBala = 0;
+        bool bmmFlag = false;
+        bool[] cuspList = new bool[VedicBpUtil.eObject.NB_CUSPS];
+        Func<string, byte, string> sgnf = (pre, p) =>
+        {
+          // Under the node rule Ra and Ke give the houses of their sign lord.
+          int owner = (p >= 7 && nodeRuleFilterFlag) ? pChart.pPlanets[p].rasiLordId : p;
+          int[] owned = Enumerable.Range(0, 12).Where(c => pChart.pCusps[c].rasiLordId == owner)
+                                  .Concat(new int[] { -1, -1, -1, -1 }).ToArray();
+          return PlanetSgnfString(pre, p, pChart.pPlanets[p].cuspId, owned[0], owned[1], owned[2], owned[3],
+                                  bmmList, ref mBala, cuspList);
+        };
+        string sText = sgnf("SL ", sl) + sgnf("; StL ", pChart.pPlanets[sl].starLordId);
+        for (int k = 0; k < 4; k++)
+          sText += GetSubLordBMM(sl, pChart.pCusps[bmmList[k]].subLordId, (byte)bmmList[k], bmmNames[k], ref mBala, ref bmmFlag);
+        byte[] pos = ((ArrayList)evntPosCuspList[rule]).Cast<byte>().Where(h => cuspList[h]).ToArray();
+        byte[] neg = ((ArrayList)evntNegCuspList[rule]).Cast<byte>().Where(h => cuspList[h]).ToArray();
+        table.AddRange(new string[] { (cuspId + 1).ToString(), EphStrings.DisplayNames.GetPlanetShortName(sl),
+          string.Join(" ", pos.Select(h => h + 1)), string.Join(" ", neg.Select(h => h + 1)),
+          pos.Length > neg.Length ? "Y" : "N", sText });
+        rule++;
+      }
+      table.Add(sEventRemarks);
+      return (string[])table.ToArray(typeof(string));
     }
 
     //----------------------------------------------------------------------------

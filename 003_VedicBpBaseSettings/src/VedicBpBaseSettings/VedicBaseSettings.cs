@@ -29,6 +29,11 @@ namespace VedicBpBaseSettings
 			return (int)this.ayanType;
 		}
 
+		public string GetRelationRotateString(int index)
+		{
+			return (string)this.pRelationList[index];
+		}
+
 		public void Dispose()
 		{
 			this.Dispose(true);

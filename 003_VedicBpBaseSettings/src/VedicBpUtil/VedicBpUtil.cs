@@ -24,6 +24,18 @@ namespace VedicBpUtil
 		/// </summary>
 		OBJECT_TYPE_GENERAL = 0
 	}
+	/// <summary>
+	/// Constants rather than an enum, since callers compare them with bytes and ints.
+	/// </summary>
+	public static class eObject
+	{
+		public const int NB_CUSPS = 12;
+
+		/// <summary>
+		/// A separator in id lists: no house or planet id.
+		/// </summary>
+		public const byte ODD_ONE = 0xFF;
+	}
 	public struct sCuspInfo
 	{
 		public int id;
@@ -144,6 +156,23 @@ namespace VedicBpUtil
 		public double[] startTime;
 
 		public double[] endTime;
+	}
+	/// <summary>
+	/// Latitude is + north, longitude + east, time zone in hours + ahead of UT.
+	/// </summary>
+	public struct sPlaceDesc
+	{
+		public string name;
+
+		public string state;
+
+		public string country;
+
+		public double latitude;
+
+		public double longitude;
+
+		public double timeZone;
 	}
 	public struct sPlanetInfo
 	{
