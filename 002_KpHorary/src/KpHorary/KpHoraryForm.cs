@@ -6,8 +6,10 @@ namespace KpHorary
     using System.Drawing;
     using System.Drawing.Printing;
     using System.Windows.Forms;
+    using System.Linq;
     using System.Xml;
     using AstroGui;
+    using DateUtil;
     using EphCalc;
     using ZenrolorAnalysis;
     using KpHoraryAnalysis;
@@ -16,6 +18,141 @@ namespace KpHorary
     
     public partial class KpHoraryForm : System.Windows.Forms.Form
     {
+        private EphCalcPlanet pChart;
+        private ChartView pChartSI, pChartNI, pChartSITr, pChartNITr;
+        private CZenrolorAnalysis pZenrolorAnalysis;
+        private CKpHoraryAnalysis pKpHoraryAnalysis;
+        private VedicBaseSettings pBaseSettings;
+        private PlaceFinder pGetPlace;
+        private PlaceDB pPlaceDB;
+        private CuspSgnf pCuspSgnf;
+        private int chartStyle;
+        private int eventId;
+
+        public KpHoraryForm()
+        {
+            InitializeComponent();
+            pBaseSettings = new VedicBaseSettings();
+            for (int house = 1; house <= 12; house++)
+                pBaseSettings.pRelationList.Add(house.ToString());
+            bpRotate.Items.AddRange(pBaseSettings.pRelationList.ToArray());
+            pZenrolorAnalysis = new CZenrolorAnalysis();
+            pKpHoraryAnalysis = new CKpHoraryAnalysis("Data/Events.xml");
+            foreach (sMuhEventInfo info in pKpHoraryAnalysis.pEvents)
+                bpEventName.Items.Add(info.eventName);
+            pChartSI = new ChartView(false);
+            pChartNI = new ChartView(true);
+            pChartSITr = new ChartView(false);
+            pChartNITr = new ChartView(true);
+            pCuspSgnf = new CuspSgnf(pZenrolorAnalysis);
+            pGetPlace = new PlaceFinder(this, pBaseSettings, cCountry, cState, cPlace);
+            pPlaceDB = new PlaceDB(this, pBaseSettings, pGetPlace, "Data/Places.xml", cCountryDB, cStateDB, cPlaceDB, cPlaceListDB, cTimeZoneList);
+            SetQueryPlace((sPlaceDesc)pBaseSettings.pDefPlaceDesc);
+            bpEventName.SelectedIndex = 0;
+            bpZenrolorMax.SelectedIndex = 0;
+            bpRotate.SelectedIndex = 0;
+            bpOptionsChartStyle.SelectedIndex = 0;
+        }
+
+        public void SetQueryPlace(sPlaceDesc place)
+        {
+            bpPlaceName.Text = place.name;
+            bpLatitude.Text = Math.Abs(place.latitude).ToString("0.0###");
+            bpLatDir.SelectedIndex = place.latitude < 0 ? 1 : 0;
+            bpLongitude.Text = Math.Abs(place.longitude).ToString("0.0###");
+            bpLongDir.SelectedIndex = place.longitude < 0 ? 1 : 0;
+            SetTimeZone(place.timeZone);
+        }
+
+        public void SetTimeZone(double hours)
+        {
+            bpTimeZone.Value = DateTime.Today.AddHours(Math.Abs(hours));
+            bpTzUT.SelectedIndex = hours < 0 ? 1 : 0;
+        }
+
+        public sPlaceDesc GetQueryPlace()
+        {
+            sPlaceDesc place = new sPlaceDesc();
+            place.name = bpPlaceName.Text;
+            place.latitude = double.Parse(bpLatitude.Text) * (bpLatDir.SelectedIndex == 1 ? -1 : 1);
+            place.longitude = double.Parse(bpLongitude.Text) * (bpLongDir.SelectedIndex == 1 ? -1 : 1);
+            place.timeZone = bpTimeZone.Value.TimeOfDay.TotalHours * (bpTzUT.SelectedIndex == 1 ? -1 : 1);
+            return place;
+        }
+
+        private static string PlanetNames(byte[] planets)
+        {
+            return string.Join(" ", planets.Select(p => EphStrings.DisplayNames.GetPlanetShortName(p)));
+        }
+
+        private static string DasaText(int lordId, double endDate)
+        {
+            return EphStrings.DisplayNames.GetPlanetShortName(lordId) + "  until " + DateConv.FromJulianDay(endDate).ToString("yyyy-MM-dd");
+        }
+
+        private void bpCalculate_Click(object sender, System.EventArgs e)
+        {
+            sPlaceDesc place = GetQueryPlace();
+            DateTime ut = DateConv.LocalToUT(bpDate.Value, bpTime.Value, bpTimeZone.Value, bpTzUT.SelectedIndex == 1);
+            pChart = new EphCalcPlanet(ut, place.latitude, place.longitude, pBaseSettings.GetDefaultAyanamsa(),
+                                       (int)bpZenrolorNumber.Value, bpZenrolorMax.SelectedIndex == 1 ? 2193 : 249);
+            pChartSI.pChart = pChartNI.pChart = pChart;
+            eventId = bpEventName.SelectedIndex;
+            pKpHoraryAnalysis.SetEvent(eventId, pZenrolorAnalysis);
+            sRPInfo rp = pChart.pRPInfo;
+            sZenrolorAnalysisObj rpObj = new sZenrolorAnalysisObj();
+            rpObj.type = eObjectType.OBJECT_TYPE_PLANET;
+            rpObj.idList = new ArrayList(new byte[] { rp.lagnaSnLord, rp.lagnaStLord, rp.lagnaSbLord,
+                                                      rp.moonSnLord, rp.moonStLord, rp.moonSbLord, rp.dayLord });
+            pZenrolorAnalysis.AddSelected(rpObj);
+            string[] table = pZenrolorAnalysis.GetEventAnalysis(pChart);
+            bpResultsTabAnalysisAnalysis.Rows.Clear();
+            for (int i = 1; i < table.Length - 1; i += 6)
+                bpResultsTabAnalysisAnalysis.Rows.Add(table.Skip(i).Take(6).ToArray());
+            bpResultsTabAnalysisAnalysis.Rows.Add("Rem", "", "", "", "", table[table.Length - 1]);
+            bpResultsSgnfView.Rows.Clear();
+            foreach (sCuspInfo c in pChart.pCusps)
+                bpResultsSgnfView.Rows.Add((c.id + 1).ToString(), PlanetNames(c.sgnfPCO), PlanetNames(c.sgnfOCC),
+                                           PlanetNames(c.sgnfPCBL), PlanetNames(c.sgnfBL));
+            pVDasaTree.Nodes.Clear();
+            foreach (sDasaInfo d in pChart.pVDasaInfo.pDasaInfo)
+            {
+                TreeNode node = pVDasaTree.Nodes.Add(DasaText(d.lordId, d.endDate));
+                foreach (sBhuktiInfo b in d.pBhuktiInfo)
+                    node.Nodes.Add(DasaText(b.lordId, b.endDate));
+            }
+            UpdateTransitChart();
+            bpResultsChart.Refresh();
+        }
+
+        // The transit chart of the event date and time at the query's place, and the dasa,
+        // bhukti, antara and sookshma lords of that moment as the one DBAS selection.
+        private void UpdateTransitChart()
+        {
+            if (pChart == null)
+                return;
+            DateTime ut = DateConv.LocalToUT(bpEventDate.Value, bpEventTime.Value, bpTimeZone.Value, bpTzUT.SelectedIndex == 1);
+            EphCalcPlanet pTransit = new EphCalcPlanet(ut, pChart.latitude, pChart.longitude, pBaseSettings.GetDefaultAyanamsa(), 0, 0);
+            pChartSITr.pChart = pChartNITr.pChart = pTransit;
+            sZenrolorAnalysisObj dbas = new sZenrolorAnalysisObj();
+            dbas.type = eObjectType.OBJECT_TYPE_DBAS;
+            dbas.idList = new ArrayList(pChart.GetDBASLords(pTransit.jdUT));
+            pZenrolorAnalysis.AddSelected(dbas);
+            bpTransitChart.Refresh();
+            bpResultsSgnfView.Invalidate();
+        }
+
+        private void ReleaseResources()
+        {
+            pBaseSettings.Dispose();
+        }
+
+        private void NotesMenuPasteDTPE_Click(object sender, System.EventArgs e)
+        {
+            bpRtfNotes.SelectedText = bpDate.Value.ToString("yyyy-MM-dd ") + bpTime.Value.ToString("HH:mm:ss ")
+                                      + bpPlaceName.Text + " " + bpEventName.Text + "\n";
+        }
+
         private void kpOptionsChartStyle_SelectedIndexChanged(object sender, System.EventArgs e)
         {
             // The combo index is zero-based while chartStyle is one-based, so index 0 gives style
@@ -121,8 +258,8 @@ namespace KpHorary
             ms = null;
             string relStr = null;
             
-            // The customer name becomes the default file name; the extension must stay three
-            // letters for the rtf rename further down.
+            // The customer name becomes the default file name; the notes are saved beside it with
+            // the extension rtf.
             bpSaveFileDlg.FileName = (bpCustName.Text + ".zenrolor");
             bpSaveFileDlg.InitialDirectory = (Application.StartupPath + "\\Data");
             bpSaveFileDlg.ShowDialog();
@@ -228,7 +365,7 @@ namespace KpHorary
             //
             // write the Rtf file now , the extension of which 
             // replaces the 'zenrolor' in the FileName with 'rtf'
-            yFile = (yFile.Substring(0, (yFile.Length - 3)) + "rtf");
+            yFile = System.IO.Path.ChangeExtension(yFile, "rtf");
             bpRtfNotes.SaveFile(yFile);
         }
 

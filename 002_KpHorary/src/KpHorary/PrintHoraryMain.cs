@@ -30,6 +30,30 @@ namespace KpHorary {
 
         public PdfWriter pWriter;
 
+        // A PDF under Reports/ with the chart drawn in the chosen style (1 South Indian, else
+        // North Indian) and the event's analysis table below it.
+        public void PrintChart( EphCalcPlanet pChart, int eventId, CZenrolorAnalysis pZenrolorAnalysis, int chStyle ) {
+            pDoc    = new Document( PageSize.A4 );
+            pWriter = PdfWriter.GetInstance( pDoc, new System.IO.FileStream( "Reports/HoraryEvent" + eventId + ".pdf",
+                                                                             System.IO.FileMode.Create ) );
+            pDoc.Open( );
+            ChartView pView = new ChartView( chStyle != 1 );
+            pView.pChart    = pChart;
+            Bitmap bmChart  = new Bitmap( 400, 400 );
+            pView.Draw( Graphics.FromImage( bmChart ), new System.Drawing.Rectangle( 0, 0, 400, 400 ) );
+            System.IO.MemoryStream pPng = new System.IO.MemoryStream( );
+            bmChart.Save( pPng, System.Drawing.Imaging.ImageFormat.Png );
+            iTextSharp.text.Image pImg = iTextSharp.text.Image.GetInstance( pPng.ToArray( ) );
+            float size = 300f, yChart = pDoc.Top - size;
+            pImg.ScaleAbsolute( size, size );
+            pImg.SetAbsolutePosition( pDoc.Left, yChart );
+            pDoc.Add( pImg );
+            String[] pTabStr = pZenrolorAnalysis.GetEventAnalysis( pChart );
+            PrepareEventAnalysis( pWriter.DirectContent, pDoc.Left, yChart - size, pDoc.Right - pDoc.Left, size,
+                                  pTabStr, 6, ( pTabStr.Length - 2 ) / 6 );
+            pDoc.Close( );
+        }
+
         //
         // Analysis Tables 
         // offset = y-ht of chart
