@@ -129,7 +129,7 @@ namespace EphCalc
     static double PlanetPos(double jd, int p, out double speed)
     {
       double[] xx = new double[6];
-      swe_calc_ut(jd, sweIds[p % 8], SEFLG_MOSEPH | SEFLG_SPEED | SEFLG_SIDEREAL, xx, new StringBuilder(256));
+      swe_calc_ut(jd, sweIds[Math.Min(p, 7)], SEFLG_MOSEPH | SEFLG_SPEED | SEFLG_SIDEREAL, xx, new StringBuilder(256));
       speed = xx[3];
       return p == 8 ? (xx[0] + 180) % 360 : xx[0];
     }
