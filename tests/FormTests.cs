@@ -144,7 +144,7 @@ public class FormTests : IDisposable
   }
 
   [Fact]
-  public void NewCustomerAndPasteOfDateTimePlaceEvent()
+  public void NewCustomerAndNotesMenu()
   {
     C<TextBox>("bpCustName").Text = "Someone";
     Click(C<Button>("bpNewCustData"));
@@ -152,6 +152,14 @@ public class FormTests : IDisposable
     ContextMenuStrip menu = C<RichTextBox>("bpRtfNotes").ContextMenuStrip;
     menu.Items["NotesMenuPasteDTPE"].PerformClick();
     Assert.Contains("Chennai Marriage", C<RichTextBox>("bpRtfNotes").Text);
+    menu.Show(C<RichTextBox>("bpRtfNotes"), Point.Empty);
+    Assert.False(menu.Items["NotesMenuCut"].Enabled);
+    menu.Close();
+    ((TabControl)form.Controls[0]).SelectedIndex = 3;
+    C<RichTextBox>("bpRtfNotes").Select(0, 4);
+    menu.Show(C<RichTextBox>("bpRtfNotes"), Point.Empty);
+    Assert.True(menu.Items["NotesMenuCopy"].Enabled);
+    menu.Close();
   }
 
   [Fact]

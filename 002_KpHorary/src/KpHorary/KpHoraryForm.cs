@@ -204,7 +204,8 @@ namespace KpHorary
         private void bpNotesPopupMenu_Opening(object sender, System.ComponentModel.CancelEventArgs e)
         {
             IDataObject clipData = null;
-            clipData = Clipboard.GetDataObject();
+            // Mono gives no data object for an empty clipboard.
+            clipData = Clipboard.GetDataObject() ?? new DataObject();
             // Paste is offered only when plain text is on the clipboard.
             NotesMenuPaste.Enabled = clipData.GetDataPresent(DataFormats.Text);
             // Cut and Copy stay disabled when nothing is selected, since both act on the
