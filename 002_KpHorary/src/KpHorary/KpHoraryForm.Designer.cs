@@ -44,6 +44,7 @@ namespace KpHorary
             g.AllowUserToAddRows = false;
             g.ReadOnly = true;
             g.RowHeadersVisible = false;
+            g.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.AllCells;
             g.ColumnCount = headers.Length;
             for (int i = 0; i < headers.Length; i++)
                 g.Columns[i].HeaderText = headers[i];
@@ -138,6 +139,7 @@ namespace KpHorary
             cSetDefaultPlaceDB = Add(places, new Button(), 310, 330, 90, 0, "Default");
             cTimeZoneList = Combo(places, 10, 365, 520, new object[0]);
             cTimeZoneList.DropDownStyle = ComboBoxStyle.DropDownList;
+            cTimeZoneList.DisplayMember = "Id";
 
             bpHelpView = Add(help, new RichTextBox(), 0, 0, 0, 0);
             bpHelpView.Dock = DockStyle.Fill;
