@@ -114,7 +114,6 @@ namespace EphCalc
       pRPInfo.moonSnLord = pPlanets[1].rasiLordId;
       pRPInfo.moonStLord = pPlanets[1].starLordId;
       pRPInfo.moonSbLord = pPlanets[1].subLordId;
-      pRPInfo.moonStarId = pPlanets[1].starId;
       // The weekday at the place's mean local time; Julian day 0 began on a Monday at noon.
       // Planet ids 0-6 follow the weekdays from Sunday.
       pRPInfo.dayLord = (byte)((long)Math.Floor(jdUT + 0.5 + lon / 360.0 + 1) % 7);
