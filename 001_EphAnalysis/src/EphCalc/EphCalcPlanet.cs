@@ -184,9 +184,8 @@ namespace EphCalc
 
     void CalcDasa()
     {
-      long u = (long)(pPlanets[1].pos * UNITS) % CIRCLE;
-      int first = (int)(u / STAR) % 9;
-      double passed = (u % STAR) / (double)STAR;
+      int first = pPlanets[1].starId % 9;
+      double passed = pPlanets[1].pos * 27 / 360 - pPlanets[1].starId;
       pVDasaInfo.dasaRemain = dasaYears[first] * (1 - passed);
       double t = jdUT - passed * dasaYears[first] * 365.25;
       pVDasaInfo.nDasa = 9;
@@ -219,8 +218,8 @@ namespace EphCalc
     }
 
     /// <summary>
-    /// The dasa, bhukti, antara and sookshma lords running at a Julian day, or null outside the
-    /// dasas held.
+    /// The dasa, bhukti, antara and sookshma lords running at a Julian day (the first ones before
+    /// the birth dasa), or null after the last dasa held ends.
     /// </summary>
     public byte[] GetDBASLords(double jd)
     {
