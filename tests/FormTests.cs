@@ -163,6 +163,40 @@ public class FormTests : IDisposable
   }
 
   [Fact]
+  public void SaveWritesNothingWhenCancelledAndTheNotesBesideTheData()
+  {
+    SaveFileDialog dialog = (SaveFileDialog)Field("bpSaveFileDlg");
+    C<TextBox>("bpCustName").Text = "Saved" + Guid.NewGuid().ToString("N");
+    C<RichTextBox>("bpRtfNotes").Text = "Some notes";
+    Func<string, string> save = button =>
+    {
+      Timer timer = new Timer { Interval = 200 };
+      timer.Tick += (s, e) =>
+      {
+        Form shown = Application.OpenForms.Cast<Form>().LastOrDefault(f => f != form);
+        if (shown == null) return;
+        timer.Stop();
+        Button b = null;
+        Action<Control> find = null;
+        find = c => { foreach (Control x in c.Controls) { if (x is Button && x.Text.Replace("&", "") == button) b = (Button)x; find(x); } };
+        find(shown);
+        b.PerformClick();
+      };
+      timer.Start();
+      Click(C<Button>("bpSaveCustData"));
+      timer.Dispose();
+      return dialog.FileName;
+    };
+    string cancelled = save("Cancel");
+    Assert.False(File.Exists(cancelled), cancelled);
+    string saved = save("Save");
+    Assert.Equal(C<TextBox>("bpCustName").Text, new XmlDocument { InnerXml = File.ReadAllText(saved) }.DocumentElement.GetAttribute("Name"));
+    Assert.Contains("Some notes", File.ReadAllText(Path.ChangeExtension(saved, "rtf")));
+    File.Delete(saved);
+    File.Delete(Path.ChangeExtension(saved, "rtf"));
+  }
+
+  [Fact]
   public void PlaceFinderFillsTheQueryFields()
   {
     C<ComboBox>("cCountry").SelectedItem = "USA";

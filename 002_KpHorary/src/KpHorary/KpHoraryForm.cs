@@ -263,106 +263,114 @@ namespace KpHorary
             // the extension rtf.
             bpSaveFileDlg.FileName = (bpCustName.Text + ".zenrolor");
             bpSaveFileDlg.InitialDirectory = (Application.StartupPath + "\\Data");
-            bpSaveFileDlg.ShowDialog();
+            // A cancelled dialog saves nothing.
+            if (bpSaveFileDlg.ShowDialog() != DialogResult.OK)
+            {
+                return;
+            }
             yFile = bpSaveFileDlg.FileName;
-            // The writer is opened on whatever FileName holds after the dialog, whether or not the
-            // user cancelled it.
             w = new XmlTextWriter(yFile, null);
-            w.Formatting = Formatting.Indented;
-            w.WriteStartDocument();
-            w.WriteStartElement("KPHoraryData");
-            //
-            // write the cust name
-            //
-            w.WriteAttributeString("Name", bpCustName.Text);
-            //
-            // write date fields
-            //
-            int s;
-            DateTime temp2;
-            int s2;
-            DateTime temp3;
-            int s3;
-            DateTime temp4;
-            int s4;
-            int s5;
-            DateTime temp5;
-            int s6;
-            DateTime temp6;
-            int s7;
-            DateTime temp7;
-            int s8;
-            DateTime temp8;
-            int s9;
-            DateTime temp9;
-            int s10;
-            DateTime temp10 = bpDate.Value;
-            s10 = temp10.Day;
-            temp9 = bpDate.Value;
-            s9 = temp9.Month;
-            temp8 = bpDate.Value;
-            s8 = temp8.Year;
-            // Date is stored as year, month, day with colon separators, e.g. 2009:03:07; the
-            // format strings carry the colons.
-            ms = (s8.ToString("0000:") + s9.ToString("00:") + s10.ToString("00"));
-            w.WriteAttributeString("Date", ms);
-            //
-            // Write some Time data
-            //
-            temp4 = bpTime.Value;
-            s4 = temp4.Second;
-            temp3 = bpTime.Value;
-            s3 = temp3.Minute;
-            temp2 = bpTime.Value;
-            s2 = temp2.Hour;
-            // Time is stored as hours, minutes, seconds, e.g. 14:05:09.
-            ms = (s2.ToString("00:") + s3.ToString("00:") + s4.ToString("00"));
-            w.WriteAttributeString("Time", ms);
-            w.WriteAttributeString("PlaceName", bpPlaceName.Text);
-            //
-            // Write some place information
-            //
-            w.WriteAttributeString("Latitude", bpLatitude.Text);
-            s5 = bpLatDir.SelectedIndex;
-            // Directions are saved as the two-digit combo index, not the text, so reordering the
-            // combo items changes what old files mean.
-            w.WriteAttributeString("LatitudeDir", s5.ToString("00"));
-            w.WriteAttributeString("Longitude", bpLongitude.Text);
-            s6 = bpLongDir.SelectedIndex;
-            w.WriteAttributeString("LongitudeDir", s6.ToString("00"));
-            temp7 = bpTimeZone.Value;
-            s7 = temp7.Second;
-            temp6 = bpTimeZone.Value;
-            s6 = temp6.Minute;
-            temp5 = bpTimeZone.Value;
-            s5 = temp5.Hour;
-            // The time zone picker holds an offset as a time of day; only its hour, minute and
-            // second are kept, e.g. 05:30:00.
-            ms = (s5.ToString("00:") + s6.ToString("00:") + s7.ToString("00"));
-            w.WriteAttributeString("TimeZone", ms);
-            s4 = bpTzUT.SelectedIndex;
-            w.WriteAttributeString("TimeZoneDir", s4.ToString("00"));
-            //
-            // write the event details
-            //
-            w.WriteAttributeString("EventName", bpEventName.SelectedItem.ToString());
-            w.WriteAttributeString("Question", bpZenrolorQuestion.Text);
-            decimal t;
-            t = bpZenrolorNumber.Value;
-            w.WriteAttributeString("zenrolorNumber", t.ToString());
-            s3 = bpZenrolorMax.SelectedIndex;
-            // zenrolorMax is the selected index, 0 or 1, which chooses the 249 or 2193 range on load.
-            w.WriteAttributeString("zenrolorMax", s3.ToString());
-            //
-            // write the Relation details
-            //
-            w.WriteAttributeString("Relation", bpRelation.Text);
-            s = bpRotate.SelectedIndex;
-            relStr = pBaseSettings.GetRelationRotateString(s);
-            w.WriteAttributeString("Rotate", relStr);
-            w.WriteEndElement();
-            w.Flush();
-            w.Close();
+            try
+            {
+                w.Formatting = Formatting.Indented;
+                w.WriteStartDocument();
+                w.WriteStartElement("KPHoraryData");
+                //
+                // write the cust name
+                //
+                w.WriteAttributeString("Name", bpCustName.Text);
+                //
+                // write date fields
+                //
+                int s;
+                DateTime temp2;
+                int s2;
+                DateTime temp3;
+                int s3;
+                DateTime temp4;
+                int s4;
+                int s5;
+                DateTime temp5;
+                int s6;
+                DateTime temp6;
+                int s7;
+                DateTime temp7;
+                int s8;
+                DateTime temp8;
+                int s9;
+                DateTime temp9;
+                int s10;
+                DateTime temp10 = bpDate.Value;
+                s10 = temp10.Day;
+                temp9 = bpDate.Value;
+                s9 = temp9.Month;
+                temp8 = bpDate.Value;
+                s8 = temp8.Year;
+                // Date is stored as year, month, day with colon separators, e.g. 2009:03:07; the
+                // format strings carry the colons.
+                ms = (s8.ToString("0000:") + s9.ToString("00:") + s10.ToString("00"));
+                w.WriteAttributeString("Date", ms);
+                //
+                // Write some Time data
+                //
+                temp4 = bpTime.Value;
+                s4 = temp4.Second;
+                temp3 = bpTime.Value;
+                s3 = temp3.Minute;
+                temp2 = bpTime.Value;
+                s2 = temp2.Hour;
+                // Time is stored as hours, minutes, seconds, e.g. 14:05:09.
+                ms = (s2.ToString("00:") + s3.ToString("00:") + s4.ToString("00"));
+                w.WriteAttributeString("Time", ms);
+                w.WriteAttributeString("PlaceName", bpPlaceName.Text);
+                //
+                // Write some place information
+                //
+                w.WriteAttributeString("Latitude", bpLatitude.Text);
+                s5 = bpLatDir.SelectedIndex;
+                // Directions are saved as the two-digit combo index, not the text, so reordering the
+                // combo items changes what old files mean.
+                w.WriteAttributeString("LatitudeDir", s5.ToString("00"));
+                w.WriteAttributeString("Longitude", bpLongitude.Text);
+                s6 = bpLongDir.SelectedIndex;
+                w.WriteAttributeString("LongitudeDir", s6.ToString("00"));
+                temp7 = bpTimeZone.Value;
+                s7 = temp7.Second;
+                temp6 = bpTimeZone.Value;
+                s6 = temp6.Minute;
+                temp5 = bpTimeZone.Value;
+                s5 = temp5.Hour;
+                // The time zone picker holds an offset as a time of day; only its hour, minute and
+                // second are kept, e.g. 05:30:00.
+                ms = (s5.ToString("00:") + s6.ToString("00:") + s7.ToString("00"));
+                w.WriteAttributeString("TimeZone", ms);
+                s4 = bpTzUT.SelectedIndex;
+                w.WriteAttributeString("TimeZoneDir", s4.ToString("00"));
+                //
+                // write the event details
+                //
+                w.WriteAttributeString("EventName", bpEventName.SelectedItem.ToString());
+                w.WriteAttributeString("Question", bpZenrolorQuestion.Text);
+                decimal t;
+                t = bpZenrolorNumber.Value;
+                w.WriteAttributeString("zenrolorNumber", t.ToString());
+                s3 = bpZenrolorMax.SelectedIndex;
+                // zenrolorMax is the selected index, 0 or 1, which chooses the 249 or 2193 range on load.
+                w.WriteAttributeString("zenrolorMax", s3.ToString());
+                //
+                // write the Relation details
+                //
+                w.WriteAttributeString("Relation", bpRelation.Text);
+                s = bpRotate.SelectedIndex;
+                relStr = pBaseSettings.GetRelationRotateString(s);
+                w.WriteAttributeString("Rotate", relStr);
+                w.WriteEndElement();
+                w.Flush();
+            }
+            finally
+            {
+                w.Close();
+            }
             //
             // write the Rtf file now , the extension of which 
             // replaces the 'zenrolor' in the FileName with 'rtf'
