@@ -241,8 +241,12 @@ public class FormTests : IDisposable
   [Fact]
   public void PrintWritesThePdfAndTheFourBitmaps()
   {
+    File.Delete("Reports/HoraryEvent0.pdf");
+    Click(C<Button>("bpResultsPrint"));
+    Assert.False(File.Exists("Reports/HoraryEvent0.pdf"));
     Calculate();
     C<TextBox>("bpCustName").Text = "Printed";
+    Click(C<Button>("bpResultsPrint"));
     Click(C<Button>("bpResultsPrint"));
     Assert.StartsWith("%PDF", File.ReadAllText("Reports/HoraryEvent0.pdf").Substring(0, 4));
     foreach (string view in new[] { "HoraryChart_si", "TransitChart_si", "ResultsAnalysis", "ResultsSgnf" })

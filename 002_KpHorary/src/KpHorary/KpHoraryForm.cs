@@ -184,6 +184,11 @@ namespace KpHorary
         private void bpResultsPrint_Click(object sender, System.EventArgs e)
         {
             PrintHoraryMain pPrt = null;
+            // Nothing is printed before a chart is cast.
+            if (pChart == null)
+            {
+                return;
+            }
             bpResultsInfo.Text = "Printing..";
             bpResultsInfo.Refresh();
             pPrt = new PrintHoraryMain();
@@ -615,6 +620,8 @@ namespace KpHorary
                         + (bpCustName.Text + viewName)) 
                     + ".bmp");
             bmImage.Save(fName, System.Drawing.Imaging.ImageFormat.Bmp);
+            bmImage.Dispose();
+            grx.Dispose();
             return;
         }
 
@@ -683,6 +690,8 @@ namespace KpHorary
                         + (bpCustName.Text + viewName)) 
                     + ".bmp");
             bmImage.Save(fName, System.Drawing.Imaging.ImageFormat.Bmp);
+            bmImage.Dispose();
+            grx.Dispose();
             return;
         }
 

@@ -34,15 +34,19 @@ namespace KpHorary {
         // North Indian) and the event's analysis table below it.
         public void PrintChart( EphCalcPlanet pChart, int eventId, CZenrolorAnalysis pZenrolorAnalysis, int chStyle ) {
             pDoc    = new Document( PageSize.A4 );
-            pWriter = PdfWriter.GetInstance( pDoc, new System.IO.FileStream( "Reports/HoraryEvent" + eventId + ".pdf",
-                                                                             System.IO.FileMode.Create ) );
+            System.IO.FileStream pFile = new System.IO.FileStream( "Reports/HoraryEvent" + eventId + ".pdf",
+                                                                   System.IO.FileMode.Create );
+            pWriter = PdfWriter.GetInstance( pDoc, pFile );
             pDoc.Open( );
             ChartView pView = new ChartView( chStyle != 1 );
             pView.pChart    = pChart;
             Bitmap bmChart  = new Bitmap( 400, 400 );
-            pView.Draw( Graphics.FromImage( bmChart ), new System.Drawing.Rectangle( 0, 0, 400, 400 ) );
+            using( Graphics grx = Graphics.FromImage( bmChart ) ) {
+                pView.Draw( grx, new System.Drawing.Rectangle( 0, 0, 400, 400 ) );
+            }
             System.IO.MemoryStream pPng = new System.IO.MemoryStream( );
             bmChart.Save( pPng, System.Drawing.Imaging.ImageFormat.Png );
+            bmChart.Dispose( );
             iTextSharp.text.Image pImg = iTextSharp.text.Image.GetInstance( pPng.ToArray( ) );
             float size = 300f, yChart = pDoc.Top - size;
             pImg.ScaleAbsolute( size, size );
@@ -52,6 +56,7 @@ namespace KpHorary {
             PrepareEventAnalysis( pWriter.DirectContent, pDoc.Left, yChart - size, pDoc.Right - pDoc.Left, size,
                                   pTabStr, 6, ( pTabStr.Length - 2 ) / 6 );
             pDoc.Close( );
+            pFile.Close( );
         }
 
         //
