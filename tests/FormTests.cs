@@ -107,6 +107,8 @@ public class FormTests : IDisposable
     Assert.Equal(chart.GetDBASLords(transit.jdUT), dbas.idList.Cast<byte>());
     Assert.Equal(new DateTime(2030, 6, 1).Year, DateUtil.DateConv.FromJulianDay(transit.jdUT).Year);
     Assert.Equal(1, za.objSelectList.Cast<sZenrolorAnalysisObj>().Count(o => o.type == VedicBpUtil.eObjectType.OBJECT_TYPE_DBAS));
+    date.Value = new DateTime(2150, 6, 1);
+    Assert.Empty(((sZenrolorAnalysisObj)za.objSelectList[za.FindDBASIndex(za.objSelectList)]).idList);
   }
 
   [Fact]

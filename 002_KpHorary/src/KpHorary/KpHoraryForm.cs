@@ -126,7 +126,8 @@ namespace KpHorary
         }
 
         // The transit chart of the event date and time at the query's place, and the dasa,
-        // bhukti, antara and sookshma lords of that moment as the one DBAS selection.
+        // bhukti, antara and sookshma lords of that moment as the one DBAS selection, empty past
+        // the dasas' 120 years.
         private void UpdateTransitChart()
         {
             if (pChart == null)
@@ -136,7 +137,7 @@ namespace KpHorary
             pChartSITr.pChart = pChartNITr.pChart = pTransit;
             sZenrolorAnalysisObj dbas = new sZenrolorAnalysisObj();
             dbas.type = eObjectType.OBJECT_TYPE_DBAS;
-            dbas.idList = new ArrayList(pChart.GetDBASLords(pTransit.jdUT));
+            dbas.idList = new ArrayList(pChart.GetDBASLords(pTransit.jdUT) ?? new byte[0]);
             pZenrolorAnalysis.AddSelected(dbas);
             bpTransitChart.Refresh();
             bpResultsSgnfView.Invalidate();
