@@ -170,7 +170,7 @@ public class FormTests : IDisposable
     SaveFileDialog dialog = (SaveFileDialog)Field("bpSaveFileDlg");
     C<TextBox>("bpCustName").Text = "Saved" + Guid.NewGuid().ToString("N");
     C<RichTextBox>("bpRtfNotes").Text = "Some notes";
-    Func<string, string> save = button =>
+    Func<bool, string> save = accept =>
     {
       Timer timer = new Timer { Interval = 200 };
       timer.Tick += (s, e) =>
@@ -178,20 +178,16 @@ public class FormTests : IDisposable
         Form shown = Application.OpenForms.Cast<Form>().LastOrDefault(f => f != form);
         if (shown == null) return;
         timer.Stop();
-        Button b = null;
-        Action<Control> find = null;
-        find = c => { foreach (Control x in c.Controls) { if (x is Button && x.Text.Replace("&", "") == button) b = (Button)x; find(x); } };
-        find(shown);
-        b.PerformClick();
+        (accept ? shown.AcceptButton : shown.CancelButton).PerformClick();
       };
       timer.Start();
       Click(C<Button>("bpSaveCustData"));
       timer.Dispose();
       return dialog.FileName;
     };
-    string cancelled = save("Cancel");
+    string cancelled = save(false);
     Assert.False(File.Exists(cancelled), cancelled);
-    string saved = save("Save");
+    string saved = save(true);
     Assert.Equal(C<TextBox>("bpCustName").Text, new XmlDocument { InnerXml = File.ReadAllText(saved) }.DocumentElement.GetAttribute("Name"));
     Assert.Contains("Some notes", File.ReadAllText(Path.ChangeExtension(saved, "rtf")));
     File.Delete(saved);
