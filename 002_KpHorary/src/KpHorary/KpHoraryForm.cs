@@ -288,87 +288,44 @@ namespace KpHorary
                 //
                 // write date fields
                 //
-                int s;
-                DateTime temp2;
-                int s2;
-                DateTime temp3;
-                int s3;
-                DateTime temp4;
-                int s4;
-                int s5;
-                DateTime temp5;
-                int s6;
-                DateTime temp6;
-                int s7;
-                DateTime temp7;
-                int s8;
-                DateTime temp8;
-                int s9;
-                DateTime temp9;
-                int s10;
-                DateTime temp10 = bpDate.Value;
-                s10 = temp10.Day;
-                temp9 = bpDate.Value;
-                s9 = temp9.Month;
-                temp8 = bpDate.Value;
-                s8 = temp8.Year;
                 // Date is stored as year, month, day with colon separators, e.g. 2009:03:07; the
                 // format strings carry the colons.
-                ms = (s8.ToString("0000:") + s9.ToString("00:") + s10.ToString("00"));
+                ms = (bpDate.Value.Year.ToString("0000:") + bpDate.Value.Month.ToString("00:") + bpDate.Value.Day.ToString("00"));
                 w.WriteAttributeString("Date", ms);
                 //
                 // Write some Time data
                 //
-                temp4 = bpTime.Value;
-                s4 = temp4.Second;
-                temp3 = bpTime.Value;
-                s3 = temp3.Minute;
-                temp2 = bpTime.Value;
-                s2 = temp2.Hour;
                 // Time is stored as hours, minutes, seconds, e.g. 14:05:09.
-                ms = (s2.ToString("00:") + s3.ToString("00:") + s4.ToString("00"));
+                ms = (bpTime.Value.Hour.ToString("00:") + bpTime.Value.Minute.ToString("00:") + bpTime.Value.Second.ToString("00"));
                 w.WriteAttributeString("Time", ms);
                 w.WriteAttributeString("PlaceName", bpPlaceName.Text);
                 //
                 // Write some place information
                 //
                 w.WriteAttributeString("Latitude", bpLatitude.Text);
-                s5 = bpLatDir.SelectedIndex;
                 // Directions are saved as the two-digit combo index, not the text, so reordering the
                 // combo items changes what old files mean.
-                w.WriteAttributeString("LatitudeDir", s5.ToString("00"));
+                w.WriteAttributeString("LatitudeDir", bpLatDir.SelectedIndex.ToString("00"));
                 w.WriteAttributeString("Longitude", bpLongitude.Text);
-                s6 = bpLongDir.SelectedIndex;
-                w.WriteAttributeString("LongitudeDir", s6.ToString("00"));
-                temp7 = bpTimeZone.Value;
-                s7 = temp7.Second;
-                temp6 = bpTimeZone.Value;
-                s6 = temp6.Minute;
-                temp5 = bpTimeZone.Value;
-                s5 = temp5.Hour;
+                w.WriteAttributeString("LongitudeDir", bpLongDir.SelectedIndex.ToString("00"));
                 // The time zone picker holds an offset as a time of day; only its hour, minute and
                 // second are kept, e.g. 05:30:00.
-                ms = (s5.ToString("00:") + s6.ToString("00:") + s7.ToString("00"));
+                ms = (bpTimeZone.Value.Hour.ToString("00:") + bpTimeZone.Value.Minute.ToString("00:") + bpTimeZone.Value.Second.ToString("00"));
                 w.WriteAttributeString("TimeZone", ms);
-                s4 = bpTzUT.SelectedIndex;
-                w.WriteAttributeString("TimeZoneDir", s4.ToString("00"));
+                w.WriteAttributeString("TimeZoneDir", bpTzUT.SelectedIndex.ToString("00"));
                 //
                 // write the event details
                 //
                 w.WriteAttributeString("EventName", bpEventName.SelectedItem.ToString());
                 w.WriteAttributeString("Question", bpZenrolorQuestion.Text);
-                decimal t;
-                t = bpZenrolorNumber.Value;
-                w.WriteAttributeString("zenrolorNumber", t.ToString());
-                s3 = bpZenrolorMax.SelectedIndex;
+                w.WriteAttributeString("zenrolorNumber", bpZenrolorNumber.Value.ToString());
                 // zenrolorMax is the selected index, 0 or 1, which chooses the 249 or 2193 range on load.
-                w.WriteAttributeString("zenrolorMax", s3.ToString());
+                w.WriteAttributeString("zenrolorMax", bpZenrolorMax.SelectedIndex.ToString());
                 //
                 // write the Relation details
                 //
                 w.WriteAttributeString("Relation", bpRelation.Text);
-                s = bpRotate.SelectedIndex;
-                relStr = pBaseSettings.GetRelationRotateString(s);
+                relStr = pBaseSettings.GetRelationRotateString(bpRotate.SelectedIndex);
                 w.WriteAttributeString("Rotate", relStr);
                 w.WriteEndElement();
                 w.Flush();
@@ -446,13 +403,10 @@ namespace KpHorary
 
         private void cCurDateTime_Click(object sender, System.EventArgs e)
         {
-            DateTime curTime;
             // Date and time are read from two separate Now calls; across a midnight boundary they
             // could fall on different days.
-            DateTime temp11 = DateTime.Now;
-            bpDate.Value = temp11;
-            curTime = DateTime.Now;
-            bpTime.Value = curTime;
+            bpDate.Value = DateTime.Now;
+            bpTime.Value = DateTime.Now;
             return;
         }
 
@@ -460,27 +414,16 @@ namespace KpHorary
         {
             // Index 0 limits the number to 1 through 249, index 1 to 1 through 2193; any other
             // index leaves the current limits in place.
-            int n1 = 1;
-            int n2 = 249;
-            int n3 = 2193;
             if ((bpZenrolorMax.SelectedIndex == 0))
             {
-                decimal min;
-                min = ((decimal)(n1));
-                bpZenrolorNumber.Minimum = min;
-                decimal max;
-                max = ((decimal)(n2));
-                bpZenrolorNumber.Maximum = max;
+                bpZenrolorNumber.Minimum = 1;
+                bpZenrolorNumber.Maximum = 249;
             }
 
             if ((bpZenrolorMax.SelectedIndex == 1))
             {
-                decimal min;
-                min = ((decimal)(n1));
-                bpZenrolorNumber.Minimum = min;
-                decimal max;
-                max = ((decimal)(n3));
-                bpZenrolorNumber.Maximum = max;
+                bpZenrolorNumber.Minimum = 1;
+                bpZenrolorNumber.Maximum = 2193;
             }
 
         }
@@ -496,7 +439,7 @@ namespace KpHorary
             byte val;
             // Starting val0 at ODD_ONE means a leading separator also emits "--", marking an empty
             // first group.
-            byte val0 = ((byte)(eObject.ODD_ONE));
+            byte val0 = eObject.ODD_ONE;
             for (index = 0; (index < pList.Count); index = (index + 1))
             {
                 val = ((byte)(pList[index]));
@@ -599,20 +542,15 @@ namespace KpHorary
                         + "      Question:") 
                     + bpZenrolorQuestion.Text));
             grx = dg.CreateGraphics();
-            Size temp12 = bpDefStatus.Size;
-            Size temp13 = dg.ClientSize;
-            Size temp14 = dg.ClientSize;
+            Size statusSize = bpDefStatus.Size;
             // The bitmap is the view's client area plus room above it for the status label, e.g.
             // 400x400 chart and 20-high label give 400x420.
-            bmImage = new Bitmap(temp14.Width, (temp13.Height + temp12.Height), grx);
-            Size temp15 = dg.ClientSize;
+            bmImage = new Bitmap(dg.ClientSize.Width, (dg.ClientSize.Height + statusSize.Height), grx);
             // The label strip is clipped to the view width so it never reaches past the bitmap.
-            int wdt = Math.Min(temp15.Width, temp12.Width);
-            Rectangle tCr = new Rectangle(0, 0, wdt, temp12.Height);
+            int wdt = Math.Min(dg.ClientSize.Width, statusSize.Width);
+            Rectangle tCr = new Rectangle(0, 0, wdt, statusSize.Height);
             bpDefStatus.DrawToBitmap(bmImage, tCr);
-            Size temp16 = dg.ClientSize;
-            Size temp17 = dg.ClientSize;
-            Rectangle gCr = new Rectangle(0, temp12.Height, temp17.Width, temp16.Height);
+            Rectangle gCr = new Rectangle(0, statusSize.Height, dg.ClientSize.Width, dg.ClientSize.Height);
             dg.DrawToBitmap(bmImage, gCr);
             //
             // Save the combined bitmap as a file
@@ -638,7 +576,7 @@ namespace KpHorary
                             + ("    " + typeName)) 
                         + "      Question:") 
                     + bpZenrolorQuestion.Text));
-            Size temp18 = bpDefStatus.Size;
+            Size statusSize = bpDefStatus.Size;
             Size oldSz = dg.Size;
             //
             // Setup the BitMap to be occupied by dg full form
@@ -649,37 +587,28 @@ namespace KpHorary
             //
             // for Width use the larger of the 2
             //
-            Size temp20 = dg.Size;
-            if ((temp20.Width > gSz.Width))
+            if ((dg.Size.Width > gSz.Width))
             {
-                Size temp21 = dg.Size;
-                gSz.Width = temp21.Width;
+                gSz.Width = dg.Size.Width;
             }
 
             //
             // for Height use the larger of the 2
             //
-            Size temp22 = dg.Size;
-            if ((temp22.Height > gSz.Height))
+            if ((dg.Size.Height > gSz.Height))
             {
-                Size temp23 = dg.Size;
-                gSz.Height = temp23.Height;
+                gSz.Height = dg.Size.Height;
             }
 
             // The grid is resized temporarily so DrawToBitmap captures every row; the old size is
             // put back once drawing is done.
             dg.Size = gSz;
             grx = dg.CreateGraphics();
-            Size temp24 = dg.ClientSize;
-            Size temp25 = dg.ClientSize;
-            bmImage = new Bitmap(temp25.Width, (temp24.Height + temp18.Height), grx);
-            Size temp26 = dg.ClientSize;
-            int wdt = Math.Min(temp26.Width, temp18.Width);
-            Rectangle tCr = new Rectangle(0, 0, wdt, temp18.Height);
+            bmImage = new Bitmap(dg.ClientSize.Width, (dg.ClientSize.Height + statusSize.Height), grx);
+            int wdt = Math.Min(dg.ClientSize.Width, statusSize.Width);
+            Rectangle tCr = new Rectangle(0, 0, wdt, statusSize.Height);
             bpDefStatus.DrawToBitmap(bmImage, tCr);
-            Size temp27 = dg.ClientSize;
-            Size temp28 = dg.ClientSize;
-            Rectangle gCr = new Rectangle(0, temp18.Height, temp28.Width, temp27.Height);
+            Rectangle gCr = new Rectangle(0, statusSize.Height, dg.ClientSize.Width, dg.ClientSize.Height);
             dg.DrawToBitmap(bmImage, gCr);
             // Restoring here keeps the on-screen layout unchanged, but an exception above would
             // leave the grid enlarged.
