@@ -2,7 +2,6 @@ namespace KpHorary
 {
     using System;
     using System.Collections;
-    using System.Runtime.InteropServices;
     using System.Drawing;
     using System.Drawing.Printing;
     using System.Windows.Forms;
@@ -635,11 +634,11 @@ namespace KpHorary
             bpHelpView.LoadFile(txtName);
         }
 
-        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool Value)
+        protected override void Dispose(bool disposing)
         {
             // On disposing, ReleaseResources runs first, then the base form, and the dasa tree
             // last; the nested finally blocks make each step run even if the one before throws.
-            if (Value)
+            if (disposing)
             {
                 try
                 {

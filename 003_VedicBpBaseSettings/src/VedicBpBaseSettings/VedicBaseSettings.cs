@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.InteropServices;
 using VedicBpUtil;
 using System.Collections;
 
@@ -40,7 +39,7 @@ namespace VedicBpBaseSettings
 			GC.SuppressFinalize(this);
 		}
 
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+		protected virtual void Dispose(bool disposing)
 		{
 			if (disposing)
 			{
