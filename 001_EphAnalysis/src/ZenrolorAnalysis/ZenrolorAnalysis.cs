@@ -293,7 +293,7 @@ namespace ZenrolorAnalysis
         // bmmFlag carries over between calls, so only the first match writes the planet name and
         // later ones just add "; ".
         if (!bmmFlag)
-          sResult = sResult + ("; " + EphStrings.DisplayNames.GetPlanetShortName((int)slId) + " is sub lord of ");
+          sResult = sResult + ("; " + EphStrings.DisplayNames.GetPlanetShortName(slId) + " is sub lord of ");
         else
           sResult = sResult + "; ";
         // Houses are shown 1-based: bmmId 0 prints "1".

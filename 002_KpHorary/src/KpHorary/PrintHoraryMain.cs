@@ -15,7 +15,7 @@ namespace KpHorary {
      class PrintHoraryMain {
                              
                    
-        //- Public Memeber Areas -> Section 03/Group-5     
+        // Public members
         public Label pStatus;
 
         public PrintHoraryMain ()  {               

@@ -86,7 +86,7 @@ namespace KpHoraryAnalysis
 			ArrayList cListNum;
 
 			cNum = "";
-			cListNum = new ArrayList() as ArrayList;
+			cListNum = new ArrayList();
 			cListNum.Clear();
 
 			// The first character starts the number, which is why the loop begins at 1; an empty

@@ -25,7 +25,7 @@ namespace VedicBpBaseSettings
 
 		public int GetDefaultAyanamsa()
 		{
-			return (int)this.ayanType;
+			return this.ayanType;
 		}
 
 		public string GetRelationRotateString(int index)
