@@ -15,14 +15,14 @@ namespace AstroGui
     {
         private CZenrolorAnalysis pZenrolorAnalysis;
 
-        private int highLight;
+        private eObjectHighlight highLight;
 
         public CuspSgnf(CZenrolorAnalysis pZenrolorAnalysis)
         {
             this.pZenrolorAnalysis = pZenrolorAnalysis;
         }
 
-        public void SetHighLight(DataGridView grid, int hl)
+        public void SetHighLight(DataGridView grid, eObjectHighlight hl)
         {
             highLight = hl;
             grid.Invalidate();
@@ -33,11 +33,11 @@ namespace AstroGui
             if (e.RowIndex < 0 || e.RowIndex >= eObject.NB_CUSPS)
                 return;
             bool mark = false;
-            if (highLight == (int)eObjectHighlight.SGNF)
+            if (highLight == eObjectHighlight.SGNF)
                 mark = (bool)pZenrolorAnalysis.GetCuspsList()[e.RowIndex];
-            else if (highLight != (int)eObjectHighlight.NONE)
+            else if (highLight != eObjectHighlight.NONE)
             {
-                eObjectType type = highLight == (int)eObjectHighlight.RP ? eObjectType.OBJECT_TYPE_PLANET : eObjectType.OBJECT_TYPE_DBAS;
+                eObjectType type = highLight == eObjectHighlight.RP ? eObjectType.OBJECT_TYPE_PLANET : eObjectType.OBJECT_TYPE_DBAS;
                 string[] names = ("" + e.Value).Split(' ');
                 foreach (sZenrolorAnalysisObj obj in pZenrolorAnalysis.objSelectList)
                     if (obj.type == type)

@@ -501,29 +501,29 @@ namespace KpHorary
             pCuspSgnf.UpdateCuspSgnf(bpResultsSgnfView, e);
         }
 
-        private void SetHighLight(int hl)
+        private void SetHighLight(eObjectHighlight hl)
         {
             pCuspSgnf.SetHighLight(bpResultsSgnfView, hl);
         }
 
         private void bpSgnfRP_CheckedChanged(object sender, System.EventArgs e)
         {
-            SetHighLight(1);
+            SetHighLight(eObjectHighlight.RP);
         }
 
         private void bpSgnfDBAS_CheckedChanged(object sender, System.EventArgs e)
         {
-            SetHighLight(2);
+            SetHighLight(eObjectHighlight.DBAS);
         }
 
         private void bpSgnfSGNF_CheckedChanged(object sender, System.EventArgs e)
         {
-            SetHighLight(3);
+            SetHighLight(eObjectHighlight.SGNF);
         }
 
         private void bpSgnfNone_CheckedChanged(object sender, System.EventArgs e)
         {
-            SetHighLight(0);
+            SetHighLight(eObjectHighlight.NONE);
         }
 
         private void SaveChartViewAsBitmap(Label dg, string typeName, string viewName)
