@@ -87,7 +87,7 @@ namespace EphCalc
       double[] cusps = CuspPos(jdCusps);
       if (horaryNumber > 0)
         cusps[1] = asc;
-      for (int c = 0; c < 12; c++)
+      for (int c = 0; c < eObject.NB_CUSPS; c++)
       {
         pCusps[c].id = c;
         pCusps[c].pos = cusps[c + 1];
@@ -100,7 +100,7 @@ namespace EphCalc
                  out pPlanets[p].starLordId, out pPlanets[p].subLordId, out pPlanets[p].subSubLordId);
         pPlanets[p].cuspId = (byte)HouseOf(pPlanets[p].pos);
       }
-      for (int c = 0; c < 12; c++)
+      for (int c = 0; c < eObject.NB_CUSPS; c++)
       {
         byte bl = pCusps[c].rasiLordId;
         pCusps[c].sgnfOCC = Planets(p => pPlanets[p].cuspId == c);
@@ -142,8 +142,8 @@ namespace EphCalc
 
     public int HouseOf(double pos)
     {
-      for (int c = 0; c < 12; c++)
-        if (Normalize(pos - pCusps[c].pos) < Normalize(pCusps[(c + 1) % 12].pos - pCusps[c].pos))
+      for (int c = 0; c < eObject.NB_CUSPS; c++)
+        if (Normalize(pos - pCusps[c].pos) < Normalize(pCusps[(c + 1) % eObject.NB_CUSPS].pos - pCusps[c].pos))
           return c;
       return 0;
     }

@@ -265,7 +265,7 @@ namespace ZenrolorAnalysis
         {
           // Under the node rule Ra and Ke give the houses of their sign lord.
           int owner = (p >= 7 && nodeRuleFilterFlag) ? pChart.pPlanets[p].rasiLordId : p;
-          int[] owned = Enumerable.Range(0, 12).Where(c => pChart.pCusps[c].rasiLordId == owner)
+          int[] owned = Enumerable.Range(0, VedicBpUtil.eObject.NB_CUSPS).Where(c => pChart.pCusps[c].rasiLordId == owner)
                                   .Concat(new int[] { -1, -1, -1, -1 }).ToArray();
           return PlanetSgnfString(pre, p, pChart.pPlanets[p].cuspId, owned[0], owned[1], owned[2], owned[3],
                                   bmmList, ref mBala, cuspList);

@@ -32,7 +32,7 @@ namespace KpHorary
         {
             InitializeComponent();
             pBaseSettings = new VedicBaseSettings();
-            for (int house = 1; house <= 12; house++)
+            for (int house = 1; house <= eObject.NB_CUSPS; house++)
                 pBaseSettings.pRelationList.Add(house.ToString());
             bpRotate.Items.AddRange(pBaseSettings.pRelationList.ToArray());
             pZenrolorAnalysis = new CZenrolorAnalysis();
