@@ -55,15 +55,11 @@ namespace EphCuspTransit
       // Calls FindTimeInterval over the same start and end dates until it reports flag 0 or 2. Any
       // other flag value repeats the call, feeding the last returned date back in.
       bool blnExit = false;
-      DateTime dmtTempEDate = new DateTime();
-      DateTime dmtTempSDate = new DateTime();
-      dmtTempSDate = v_dmtStartDate;
-      dmtTempEDate = v_dmtEndDate;
 
       blnExit=false;
       do
       {
-        r_dmtDate = this.FindTimeInterval(pChart, objType,v_bytObjId, dmtTempSDate, dmtTempEDate,out bytFlag, v_dblNextPos, r_dmtDate, out r_blnRetro);
+        r_dmtDate = this.FindTimeInterval(pChart, objType,v_bytObjId, v_dmtStartDate, v_dmtEndDate,out bytFlag, v_dblNextPos, r_dmtDate, out r_blnRetro);
         if (bytFlag == 2) {
           blnExit = true;
         }
