@@ -151,7 +151,7 @@ namespace KpHorary
             cCurDateTime.Click += cCurDateTime_Click;
             bpCalculate.Click += bpCalculate_Click;
             bpResultsPrint.Click += bpResultsPrint_Click;
-            bpOptionsChartStyle.SelectedIndexChanged += kpOptionsChartStyle_SelectedIndexChanged;
+            bpOptionsChartStyle.SelectedIndexChanged += bpOptionsChartStyle_SelectedIndexChanged;
             bpZenrolorMax.SelectedIndexChanged += bpZenrolorMax_SelectedIndexChanged;
             bpEventName.SelectedIndexChanged += bpEventName_SelectedIndexChanged;
             bpResultsChart.Paint += bpResultsChart_Paint;

@@ -153,7 +153,7 @@ namespace KpHorary
                                       + bpPlaceName.Text + " " + bpEventName.Text + "\n";
         }
 
-        private void kpOptionsChartStyle_SelectedIndexChanged(object sender, System.EventArgs e)
+        private void bpOptionsChartStyle_SelectedIndexChanged(object sender, System.EventArgs e)
         {
             // The combo index is zero-based while chartStyle is one-based, so index 0 gives style
             // 1, which the Paint handlers draw with the SI chart and every other value with the NI
